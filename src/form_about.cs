@@ -1,0 +1,158 @@
+#region Using Directives
+
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Drawing.Imaging;
+
+#endregion
+
+namespace Lines4PPC
+   {
+    public partial class form_about : System.Windows.Forms.Form
+             {
+             public form_about()
+                    {
+                    InitializeComponent();
+                    Rectangle ResScreen;
+                    ResScreen = Screen.PrimaryScreen.Bounds;
+                    // Screens wider than 640 get a normal window instead of a maximized one, so
+                    // the 240x320 client size from the designer applies.
+                    if (ResScreen.Width>640)
+                    {
+                       this.WindowState = System.Windows.Forms.FormWindowState.Normal;
+                    }
+                   
+                    // GameLanguage 1 selects English and 2 Russian; any other value keeps the
+                    // designer title and paints no credit labels.
+                    if (MainForm.GameLanguage == 1)
+                    {
+                        this.Text ="About";
+                       
+                    }
+                     if (MainForm.GameLanguage == 2)
+                    {
+                        this.Text = "О Программе";
+
+                    }
+                    }
+
+                protected override void OnPaintBackground(PaintEventArgs e)
+                   {
+                    int Zoom = 1;
+                    Rectangle ResScreen;
+                    ResScreen = Screen.PrimaryScreen.Bounds;
+                    // Zoom doubles every fixed offset only on a 480-wide screen; all other widths
+                    // keep the 240x320 layout coordinates. For example, the "Pictures:" label
+                    // moves from y=100 to y=200.
+                    if (ResScreen.Width==480) 
+                    {
+                        Zoom=2;
+                    }
+                    
+                    SolidBrush sbrush=new SolidBrush(Color.Red);
+                    Assembly a = Assembly.GetExecutingAssembly();
+                    Bitmap  bm  = new Bitmap(a.GetManifestResourceStream("Lines4PPC.about.jpg"));
+
+                    // The background resource is always read as a 240x320 pixel region and
+                    // stretched to the full client area, so a picture of another size is cropped
+                    // or padded rather than scaled whole.
+                    e.Graphics.DrawImage(bm, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height), 0, 0, 240, 320, GraphicsUnit.Pixel, new ImageAttributes());
+                   
+                   if (MainForm.GameLanguage == 1)
+                    {
+                   e.Graphics.DrawString("About",new Font(FontFamily.GenericSansSerif,20,FontStyle.Regular),sbrush,0,20*Zoom);
+                   e.Graphics.DrawString("Programming:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,60*Zoom);
+                   e.Graphics.DrawString("Pictures:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,100*Zoom);
+                   e.Graphics.DrawString("Site:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,140*Zoom);
+                    }
+                   if (MainForm.GameLanguage == 2)
+                    {
+                   e.Graphics.DrawString("О программе",new Font(FontFamily.GenericSansSerif,20,FontStyle.Regular),sbrush,0,20*Zoom);
+                   e.Graphics.DrawString("Программирование:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,60*Zoom);
+                   e.Graphics.DrawString("Рисунки:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,100*Zoom);
+                   e.Graphics.DrawString("Создание сайта:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,140*Zoom);
+                    }
+                          
+                   sbrush.Color=Color.Blue;
+         
+                   e.Graphics.DrawString("DevOne",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,80*Zoom,80*Zoom);
+                   e.Graphics.DrawString("ArtTwo",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,80*Zoom,120*Zoom);
+                   e.Graphics.DrawString("WebThree",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,80*Zoom,160*Zoom);
+                   // The version text is anchored 60*Zoom from the right edge so it follows the
+                   // client width.
+                   e.Graphics.DrawString("v2.3",new Font(FontFamily.GenericSansSerif,16,FontStyle.Regular),sbrush,this.ClientSize.Width-60*Zoom,20*Zoom);
+                    e.Graphics.DrawLine(new Pen(Color.Red), 0, this.ClientSize.Height - 50*Zoom, this.ClientSize.Width * Zoom, this.ClientSize.Height - 50*Zoom);
+                    
+
+          
+                   // The bitmap is loaded from the resource on every background paint and released
+                   // here once drawing is done.
+                   bm.Dispose();
+                  
+                     }
+
+                private void form_about_Load(object sender, EventArgs  e)
+                      {
+                           }
+                         
+               
+                private void form_about_MouseDown(object sender, MouseEventArgs  e)
+                      {
+                          int y = e.Y;
+                          // The threshold here is a fixed 50 pixels, while the line painted above
+                          // it sits 50*Zoom from the bottom; on a 480-wide screen the tappable
+                          // band is narrower than the drawn one.
+                          if (y > this.ClientSize.Height - 50)                  
+                         {
+                          // The site opens only on 240 or 480 wide screens; elsewhere a tap below
+                          // the line just closes the dialog.
+                          if ((Screen.PrimaryScreen.Bounds.Width == 480) || (Screen.PrimaryScreen.Bounds.Width == 240))
+                           {
+                              System.Diagnostics.Process.Start("http://games.example/load/", null);
+                           }
+                        }
+                          // Any tap anywhere closes the dialog with OK, after the optional browser
+                          // launch.
+                          DialogResult = System.Windows.Forms.DialogResult.OK;
+                      }
+
+                private void form_about_KeyPress(object sender, KeyPressEventArgs  e)
+
+                      {
+                        // Any character key closes the form.
+                        Close();
+                      }
+
+                     
+
+               private void form_about_KeyDown(object sender, KeyEventArgs  e)
+                      {
+                        
+                       if (e.KeyCode == Keys.Up)
+                     {
+                         
+                     }
+                       if (e.KeyCode == Keys.Down)
+                     {
+                        
+                     }
+                        if (e.KeyCode == Keys.Left)
+                     {
+                          
+                     }
+                         if (e.KeyCode == Keys.Right)
+                     {
+                         
+                     }
+
+                         if (e.KeyCode == Keys.Enter)
+                     {
+                         
+                     }
+                      }
+
+
+             }  
+   }
