@@ -391,10 +391,11 @@ namespace Lines4PPC
             }
 
             // A new game is set up before the menu opens, so the board is ready under it;
-            // cancelling the menu closes the form.
+            // cancelling the menu closes the form, and settings changed in it are read back as
+            // after any other menu.
             newGame();
 
-            showmenu();
+            boxMenu_Click(sender, e);
 		}
 
         private void showmenu()
