@@ -306,7 +306,7 @@ namespace Lines4PPC
                                      // Destination
                                      new Rectangle(0, 0, 480, 640),
                                      // Source
-                                     0, 0, 240, 320, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
+                                     0, 0, 240, 320, GraphicsUnit.Pixel);
             }
             else
             {
@@ -314,7 +314,7 @@ namespace Lines4PPC
                                      // Destination
                                      new Rectangle(0, 0, 240, 320),
                                      // Source
-                                     0, 0, 240, 320, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
+                                     0, 0, 240, 320, GraphicsUnit.Pixel);
             }
 		}
 
@@ -325,6 +325,9 @@ namespace Lines4PPC
 		private void Form1_Load(object sender, System.EventArgs e)
 		{
 			// Получаем сохраненные настройки
+            // Registry.GetValue gives null, not the default, while the key itself is missing, so
+            // the key is made before the first read.
+            Registry.CurrentUser.CreateSubKey(@"Software\fenrelor\fenrelor Lines").Close();
             try
             {
                 speed = Convert.ToInt32(Registry.GetValue(@"HKEY_CURRENT_USER\Software\fenrelor\fenrelor Lines\", "Speed", 25));
@@ -427,7 +430,7 @@ namespace Lines4PPC
 		                        // Destination
 		                        new Rectangle(0, 0, 432, 432),
 		                        // Source
-		                        0, 0, 216, 216, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
+		                        0, 0, 216, 216, GraphicsUnit.Pixel);
                 }
                 else
                 {
@@ -435,7 +438,7 @@ namespace Lines4PPC
                                 // Destination
                                 new Rectangle(0, 0, 216, 216),
                                 // Source
-                                0, 0, 216, 216, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
+                                0, 0, 216, 216, GraphicsUnit.Pixel);
                 }
 
                 if (nextbals_show)
@@ -618,6 +621,8 @@ namespace Lines4PPC
 
                     myPen.Dispose();
                 }
+
+                imgAttr.Dispose();
 		    } // using g
 
 		    e.Graphics.DrawImage(BackBuff, 0, 0);
@@ -755,7 +760,7 @@ namespace Lines4PPC
 			{
 				Int32 f1 = r.Next(0, 9);
 				Int32 f2 = r.Next(0, 9);
-			    if (Map[f1, f2] == -1)
+			    if (Map[f1, f2] == -1 && Array.IndexOf(next_balls_points, new Point(f1, f2), 0, j) < 0)
                 {
                     next_balls_points[j].X = f1;
                     next_balls_points[j].Y = f2;
@@ -2515,9 +2520,10 @@ namespace Lines4PPC
 
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
+                BinaryReader f = null;
                 try
                 {
-                    var f = new BinaryReader(new FileStream(openFileDialog1.FileName, FileMode.Open));
+                    f = new BinaryReader(new FileStream(openFileDialog1.FileName, FileMode.Open));
 
                     for (Int32 i = 0; i < 9; i++)
                     {
@@ -2535,9 +2541,16 @@ namespace Lines4PPC
                     // were before the load.
                     diff = f.ReadInt32();
                     f.Close();
+                    // The loaded type and colours are stored as settings, so the read-back after
+                    // the next menu does not take them for a change and start a new game.
+                    Registry.SetValue(@"HKEY_CURRENT_USER\Software\fenrelor\fenrelor Lines\", "GameType", GameType);
+                    Registry.SetValue(@"HKEY_CURRENT_USER\Software\fenrelor\fenrelor Lines\", "difficult", diff);
+                    // The undo snapshot belongs to the game before the load.
+                    boxStepBack.Enabled = false;
                 }
                 catch (Exception)
                 {
+                    if (f != null) f.Close();
                     // A failed read may have overwritten part of Map already, so a new game is
                     // started to leave a consistent board.
                     newGame();

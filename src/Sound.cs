@@ -11,26 +11,30 @@ namespace Lines4PPC
         /// </summary>
         public static bool Enabled = false;
         private byte[] soundBytes;
+        private GCHandle soundHandle;
 
         public Sound(Stream SoundStream)
         {
             // Loads the whole stream into memory, and reading Length needs a seekable stream.
             this.soundBytes = new byte[SoundStream.Length];
             SoundStream.Read(this.soundBytes, 0, (int) SoundStream.Length);
+            // Pinned for the object's lifetime: an asynchronous sound is still read after Play
+            // returns, so the garbage collector must not move the array.
+            this.soundHandle = GCHandle.Alloc(this.soundBytes, GCHandleType.Pinned);
         }
 
         public void Play()
         {
             if (Enabled)
             {
-                // Flags value 5 is SND_ASYNC | SND_MEMORY: the array holds the sound data itself
-                // and the call returns without waiting.
-                WCE_PlaySoundBytes(this.soundBytes, IntPtr.Zero, 5);
+                // Flags value 5 is SND_ASYNC | SND_MEMORY: the pinned array holds the sound data
+                // itself and the call returns without waiting.
+                WCE_PlaySoundBytes(this.soundHandle.AddrOfPinnedObject(), IntPtr.Zero, 5);
             }
         }
 
         [DllImport("CoreDll.DLL", EntryPoint="PlaySound", SetLastError=true)]
-        private static extern int WCE_PlaySoundBytes(byte[] szSound, IntPtr hMod, int flags);
+        private static extern int WCE_PlaySoundBytes(IntPtr szSound, IntPtr hMod, int flags);
 
         private enum Flags
         {

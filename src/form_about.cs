@@ -53,12 +53,13 @@ namespace Lines4PPC
                     
                     SolidBrush sbrush=new SolidBrush(Color.Red);
                     Assembly a = Assembly.GetExecutingAssembly();
-                    Bitmap  bm  = new Bitmap(a.GetManifestResourceStream("Lines4PPC.about.jpg"));
+                    System.IO.Stream bmStream = a.GetManifestResourceStream("Lines4PPC.about.jpg");
+                    Bitmap  bm  = new Bitmap(bmStream);
 
                     // The background resource is always read as a 240x320 pixel region and
                     // stretched to the full client area, so a picture of another size is cropped
                     // or padded rather than scaled whole.
-                    e.Graphics.DrawImage(bm, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height), 0, 0, 240, 320, GraphicsUnit.Pixel, new ImageAttributes());
+                    e.Graphics.DrawImage(bm, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height), 0, 0, 240, 320, GraphicsUnit.Pixel);
                    
                    if (MainForm.GameLanguage == 1)
                     {
@@ -83,13 +84,15 @@ namespace Lines4PPC
                    // The version text is anchored 60*Zoom from the right edge so it follows the
                    // client width.
                    e.Graphics.DrawString("v2.3",new Font(FontFamily.GenericSansSerif,16,FontStyle.Regular),sbrush,this.ClientSize.Width-60*Zoom,20*Zoom);
-                    e.Graphics.DrawLine(new Pen(Color.Red), 0, this.ClientSize.Height - 50*Zoom, this.ClientSize.Width * Zoom, this.ClientSize.Height - 50*Zoom);
+                    e.Graphics.DrawLine(Pens.Red, 0, this.ClientSize.Height - 50*Zoom, this.ClientSize.Width * Zoom, this.ClientSize.Height - 50*Zoom);
                     
 
           
                    // The bitmap is loaded from the resource on every background paint and released
-                   // here once drawing is done.
+                   // here once drawing is done, with its stream and the brush.
                    bm.Dispose();
+                   bmStream.Close();
+                   sbrush.Dispose();
                   
                      }
 
@@ -101,10 +104,9 @@ namespace Lines4PPC
                 private void form_about_MouseDown(object sender, MouseEventArgs  e)
                       {
                           int y = e.Y;
-                          // The threshold here is a fixed 50 pixels, while the line painted above
-                          // it sits 50*Zoom from the bottom; on a 480-wide screen the tappable
-                          // band is narrower than the drawn one.
-                          if (y > this.ClientSize.Height - 50)                  
+                          // The tappable band is the one below the line painted above, 50*Zoom
+                          // from the bottom.
+                          if (y > this.ClientSize.Height - 50 * ((Screen.PrimaryScreen.Bounds.Width == 480) ? 2 : 1))
                          {
                           // The site opens only on 240 or 480 wide screens; elsewhere a tap below
                           // the line just closes the dialog.

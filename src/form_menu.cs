@@ -45,6 +45,11 @@ namespace Lines4PPC
             {
                 this.components.Dispose();
             }
+            if (disposing)
+            {
+                this.BackBuff.Dispose();
+                this.menu_fon.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -196,8 +201,8 @@ namespace Lines4PPC
                 graphics.Clear(Color.Black);
                 // Only the top-left 240x320 region of the picture is used, stretched over the
                 // whole client area.
-                graphics.DrawImage(this.menu_fon, new Rectangle(0, 0, base.ClientSize.Width, base.ClientSize.Height), 0, 0, 240, 320, GraphicsUnit.Pixel, new ImageAttributes());
-                graphics.DrawLine(new Pen(Color.Red), 0, base.ClientSize.Height - 50, base.ClientSize.Width, base.ClientSize.Height - 50);
+                graphics.DrawImage(this.menu_fon, new Rectangle(0, 0, base.ClientSize.Width, base.ClientSize.Height), 0, 0, 240, 320, GraphicsUnit.Pixel);
+                graphics.DrawLine(Pens.Red, 0, base.ClientSize.Height - 50, base.ClientSize.Width, base.ClientSize.Height - 50);
                 // Each entry is drawn regular when unselected and bold underlined when selected.
                 // The selected version is shifted a few units left so the wider text stays roughly
                 // centred. Text appears only when GameLanguage is 1 (English) or 2 (Russian).
