@@ -2486,7 +2486,10 @@ namespace Lines4PPC
 
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                var f = new BinaryWriter(new FileStream(saveFileDialog1.FileName, FileMode.Create));
+                BinaryWriter f = null;
+                try
+                {
+                f = new BinaryWriter(new FileStream(saveFileDialog1.FileName, FileMode.Create));
 
                 for (Int32 i = 0; i < 9; i++)
                 {
@@ -2502,6 +2505,12 @@ namespace Lines4PPC
                 f.Write(diff);
 
                 f.Close();
+                }
+                catch (Exception)
+                {
+                    if (f != null) f.Close();
+                    MessageBox.Show("Ошибочка :)");
+                }
             }
         }
 

@@ -52,6 +52,9 @@ namespace Lines4PPC
                     }
                     
                     SolidBrush sbrush=new SolidBrush(Color.Red);
+                    Font font_title=new Font(FontFamily.GenericSansSerif,20,FontStyle.Regular);
+                    Font font=new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular);
+                    Font font_version=new Font(FontFamily.GenericSansSerif,16,FontStyle.Regular);
                     Assembly a = Assembly.GetExecutingAssembly();
                     System.IO.Stream bmStream = a.GetManifestResourceStream("Lines4PPC.about.jpg");
                     Bitmap  bm  = new Bitmap(bmStream);
@@ -63,36 +66,39 @@ namespace Lines4PPC
                    
                    if (MainForm.GameLanguage == 1)
                     {
-                   e.Graphics.DrawString("About",new Font(FontFamily.GenericSansSerif,20,FontStyle.Regular),sbrush,0,20*Zoom);
-                   e.Graphics.DrawString("Programming:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,60*Zoom);
-                   e.Graphics.DrawString("Pictures:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,100*Zoom);
-                   e.Graphics.DrawString("Site:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,140*Zoom);
+                   e.Graphics.DrawString("About",font_title,sbrush,0,20*Zoom);
+                   e.Graphics.DrawString("Programming:",font,sbrush,0,60*Zoom);
+                   e.Graphics.DrawString("Pictures:",font,sbrush,0,100*Zoom);
+                   e.Graphics.DrawString("Site:",font,sbrush,0,140*Zoom);
                     }
                    if (MainForm.GameLanguage == 2)
                     {
-                   e.Graphics.DrawString("О программе",new Font(FontFamily.GenericSansSerif,20,FontStyle.Regular),sbrush,0,20*Zoom);
-                   e.Graphics.DrawString("Программирование:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,60*Zoom);
-                   e.Graphics.DrawString("Рисунки:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,100*Zoom);
-                   e.Graphics.DrawString("Создание сайта:",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,0,140*Zoom);
+                   e.Graphics.DrawString("О программе",font_title,sbrush,0,20*Zoom);
+                   e.Graphics.DrawString("Программирование:",font,sbrush,0,60*Zoom);
+                   e.Graphics.DrawString("Рисунки:",font,sbrush,0,100*Zoom);
+                   e.Graphics.DrawString("Создание сайта:",font,sbrush,0,140*Zoom);
                     }
                           
                    sbrush.Color=Color.Blue;
          
-                   e.Graphics.DrawString("DevOne",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,80*Zoom,80*Zoom);
-                   e.Graphics.DrawString("ArtTwo",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,80*Zoom,120*Zoom);
-                   e.Graphics.DrawString("WebThree",new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular),sbrush,80*Zoom,160*Zoom);
+                   e.Graphics.DrawString("DevOne",font,sbrush,80*Zoom,80*Zoom);
+                   e.Graphics.DrawString("ArtTwo",font,sbrush,80*Zoom,120*Zoom);
+                   e.Graphics.DrawString("WebThree",font,sbrush,80*Zoom,160*Zoom);
                    // The version text is anchored 60*Zoom from the right edge so it follows the
                    // client width.
-                   e.Graphics.DrawString("v2.3",new Font(FontFamily.GenericSansSerif,16,FontStyle.Regular),sbrush,this.ClientSize.Width-60*Zoom,20*Zoom);
+                   e.Graphics.DrawString("v2.3",font_version,sbrush,this.ClientSize.Width-60*Zoom,20*Zoom);
                     e.Graphics.DrawLine(Pens.Red, 0, this.ClientSize.Height - 50*Zoom, this.ClientSize.Width * Zoom, this.ClientSize.Height - 50*Zoom);
                     
 
           
                    // The bitmap is loaded from the resource on every background paint and released
-                   // here once drawing is done, with its stream and the brush.
+                   // here once drawing is done, with its stream, the brush and the fonts.
                    bm.Dispose();
                    bmStream.Close();
                    sbrush.Dispose();
+                   font_title.Dispose();
+                   font.Dispose();
+                   font_version.Dispose();
                   
                      }
 

@@ -196,6 +196,8 @@ namespace Lines4PPC
             // Everything is drawn into BackBuff and copied in a single call. Together with the
             // empty OnPaintBackground, this avoids flicker.
             Graphics graphics = Graphics.FromImage(this.BackBuff);
+            Font font = new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular);
+            Font font_selected = new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline);
             try
             {
                 graphics.Clear(Color.Black);
@@ -210,112 +212,112 @@ namespace Lines4PPC
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Game", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (95 * num), (float) (60 * num));
+                        graphics.DrawString("Game", font, Brushes.Blue, (float) (95 * num), (float) (60 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Игра", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (95 * num), (float) (60 * num));
+                        graphics.DrawString("Игра", font, Brushes.Blue, (float) (95 * num), (float) (60 * num));
                     }
                 }
                 if (this.menu_selected == 0)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Game", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (93 * num), (float) (60 * num));
+                        graphics.DrawString("Game", font_selected, Brushes.Blue, (float) (93 * num), (float) (60 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Игра", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (93 * num), (float) (60 * num));
+                        graphics.DrawString("Игра", font_selected, Brushes.Blue, (float) (93 * num), (float) (60 * num));
                     }
                 }
                 if (this.menu_selected != 1)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Options", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (86 * num), (float) (90 * num));
+                        graphics.DrawString("Options", font, Brushes.Blue, (float) (86 * num), (float) (90 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
                         // The Russian label is longer, so it starts further left: 70 units against
                         // 86 for the English one.
-                        graphics.DrawString("Настройки", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (70 * num), (float) (90 * num));
+                        graphics.DrawString("Настройки", font, Brushes.Blue, (float) (70 * num), (float) (90 * num));
                     }
                 }
                 if (this.menu_selected == 1)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Options", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (82 * num), (float) (90 * num));
+                        graphics.DrawString("Options", font_selected, Brushes.Blue, (float) (82 * num), (float) (90 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Настройки", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (66 * num), (float) (90 * num));
+                        graphics.DrawString("Настройки", font_selected, Brushes.Blue, (float) (66 * num), (float) (90 * num));
                     }
                 }
                 if (this.menu_selected != 2)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Records", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (83 * num), (float) (120 * num));
+                        graphics.DrawString("Records", font, Brushes.Blue, (float) (83 * num), (float) (120 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Рекорды", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (77 * num), (float) (120 * num));
+                        graphics.DrawString("Рекорды", font, Brushes.Blue, (float) (77 * num), (float) (120 * num));
                     }
                 }
                 if (this.menu_selected == 2)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Records", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (80 * num), (float) (120 * num));
+                        graphics.DrawString("Records", font_selected, Brushes.Blue, (float) (80 * num), (float) (120 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Рекорды", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (74 * num), (float) (120 * num));
+                        graphics.DrawString("Рекорды", font_selected, Brushes.Blue, (float) (74 * num), (float) (120 * num));
                     }
                 }
                 if (this.menu_selected != 3)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("About", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (92 * num), (float) (150 * num));
+                        graphics.DrawString("About", font, Brushes.Blue, (float) (92 * num), (float) (150 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("О программе", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (57 * num), (float) (150 * num));
+                        graphics.DrawString("О программе", font, Brushes.Blue, (float) (57 * num), (float) (150 * num));
                     }
                 }
                 if (this.menu_selected == 3)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("About", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (89 * num), (float) (150 * num));
+                        graphics.DrawString("About", font_selected, Brushes.Blue, (float) (89 * num), (float) (150 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("О программе", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (54 * num), (float) (150 * num));
+                        graphics.DrawString("О программе", font_selected, Brushes.Blue, (float) (54 * num), (float) (150 * num));
                     }
                 }
                 if (this.menu_selected != 4)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Exit", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (101 * num), (float) (180 * num));
+                        graphics.DrawString("Exit", font, Brushes.Blue, (float) (101 * num), (float) (180 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Выход", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Regular), new SolidBrush(Color.Blue), (float) (88 * num), (float) (180 * num));
+                        graphics.DrawString("Выход", font, Brushes.Blue, (float) (88 * num), (float) (180 * num));
                     }
                 }
                 if (this.menu_selected == 4)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Exit", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (99 * num), (float) (180 * num));
+                        graphics.DrawString("Exit", font_selected, Brushes.Blue, (float) (99 * num), (float) (180 * num));
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Выход", new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold | FontStyle.Underline), new SolidBrush(Color.Blue), (float) (86 * num), (float) (180 * num));
+                        graphics.DrawString("Выход", font_selected, Brushes.Blue, (float) (86 * num), (float) (180 * num));
                     }
                 }
             }
@@ -325,6 +327,8 @@ namespace Lines4PPC
                 {
                     graphics.Dispose();
                 }
+                font.Dispose();
+                font_selected.Dispose();
             }
             e.Graphics.DrawImage(this.BackBuff, 0, 0);
         }
