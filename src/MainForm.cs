@@ -322,7 +322,7 @@ namespace Lines4PPC
 		/// Each setting is read from the registry with a default; if reading or converting fails,
 		/// the current or default value is written back so the next start reads cleanly.
 		/// </summary>
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void MainForm_Load(object sender, System.EventArgs e)
 		{
 			// Получаем сохраненные настройки
             // Registry.GetValue gives null, not the default, while the key itself is missing, so
@@ -1401,7 +1401,7 @@ namespace Lines4PPC
             this.boxStepBack.Name = "boxStepBack";
             this.boxStepBack.Size = new System.Drawing.Size(29, 24);
             this.boxStepBack.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-            this.boxStepBack.Click += new System.EventHandler(this.pictureBox5_Click);
+            this.boxStepBack.Click += new System.EventHandler(this.boxStepBack_Click);
             // 
             // MainForm
             // 
@@ -1423,8 +1423,8 @@ namespace Lines4PPC
             this.Name = "MainForm";
             this.Text = "Lines 2.3";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.Load += new System.EventHandler(this.Form1_Load);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form1_KeyDown);
+            this.Load += new System.EventHandler(this.MainForm_Load);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyDown);
             this.ResumeLayout(false);
 
         }
@@ -1447,7 +1447,7 @@ namespace Lines4PPC
 		/// </summary>
 		private void hod(Int32 x_sel, Int32 y_sel, Int32 x_now, Int32 y_now)
         {
-            // The snapshot must be taken before peredvigenie changes Map; pictureBox5_Click
+            // The snapshot must be taken before peredvigenie changes Map; boxStepBack_Click
             // restores exactly this state.
             for (Int32 i = 0; i < 9; i++)
             {
@@ -2237,7 +2237,7 @@ namespace Lines4PPC
         /// before moving. Enter acts like a click on the cursor cell, and the number pad keys 1 to
         /// 5 save, load, start a new game, open the menu or exit.
         /// </summary>
-        private void Form1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void MainForm_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Up) // вверх
             {
@@ -2587,7 +2587,7 @@ namespace Lines4PPC
 		/// Undo for one move: restores board, score, next colours and next positions from the
 		/// snapshot taken in hod or newGame, then disables itself until the next move.
 		/// </summary>
-		private void pictureBox5_Click(object sender, EventArgs e)
+		private void boxStepBack_Click(object sender, EventArgs e)
 		{
 					schet = schet_saved;
 			
