@@ -90,10 +90,10 @@ namespace Lines4PPC
         private Bitmap BackBuff;
 	    private Bitmap imgSchet;
         private Lines.MyPanel panel_Pole;
-	    private PictureBox pictureBox1;
-        private PictureBox pictureBox2;
-        private PictureBox pictureBox3;
-        private PictureBox pictureBox4;
+	    private PictureBox boxSchet;
+        private PictureBox boxNext0;
+        private PictureBox boxNext1;
+        private PictureBox boxNext2;
         private SaveFileDialog saveFileDialog1;
 		private OpenFileDialog openFileDialog1;
 		private System.Windows.Forms.Timer timer_anim;
@@ -287,9 +287,9 @@ namespace Lines4PPC
             // 91 by 23 holds seven 13-pixel digits, the size drawSchet gives the score box.
             imgSchet = new Bitmap(91, 23);
 
-            pictureBox2.Image = new Bitmap(pictureBox2.Width, pictureBox2.Height);
-            pictureBox3.Image = new Bitmap(pictureBox3.Width, pictureBox3.Height);
-            pictureBox4.Image = new Bitmap(pictureBox4.Width, pictureBox4.Height);
+            boxNext0.Image = new Bitmap(boxNext0.Width, boxNext0.Height);
+            boxNext1.Image = new Bitmap(boxNext1.Width, boxNext1.Height);
+            boxNext2.Image = new Bitmap(boxNext2.Width, boxNext2.Height);
 	    }
 
 
@@ -827,40 +827,40 @@ namespace Lines4PPC
         private void synchronizeImages()
         {
             // Изображение следующих шаров
-            using (Graphics g = Graphics.FromImage(pictureBox2.Image))
+            using (Graphics g = Graphics.FromImage(boxNext0.Image))
             {
                 g.DrawImage(animations[ball_next[0], 0],
                             // Destination
-                            new Rectangle(0, 0, pictureBox2.Width, pictureBox2.Height),
+                            new Rectangle(0, 0, boxNext0.Width, boxNext0.Height),
                             // Source
                             0, 0, 24, 24, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
             }
 
-            using (Graphics g = Graphics.FromImage(pictureBox3.Image))
+            using (Graphics g = Graphics.FromImage(boxNext1.Image))
             {
                 g.DrawImage(animations[ball_next[1], 0],
                             // Destination
-                            new Rectangle(0, 0, pictureBox3.Width, pictureBox3.Height),
+                            new Rectangle(0, 0, boxNext1.Width, boxNext1.Height),
                             // Source
                             0, 0, 24, 24, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
             }
 
-            using (Graphics g = Graphics.FromImage(pictureBox4.Image))
+            using (Graphics g = Graphics.FromImage(boxNext2.Image))
             {
                 g.DrawImage(animations[ball_next[2], 0],
                             // Destination
-                            new Rectangle(0, 0, pictureBox4.Width, pictureBox4.Height),
+                            new Rectangle(0, 0, boxNext2.Width, boxNext2.Height),
                             // Source
                             0, 0, 24, 24, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
             }
 
             // Рисуем счет
-            drawSchet(ref pictureBox1, schet);
+            drawSchet(boxSchet, schet);
 
-		    pictureBox2.Refresh();
-			pictureBox3.Refresh();
+		    boxNext0.Refresh();
+			boxNext1.Refresh();
 			
-			pictureBox4.Refresh();
+			boxNext2.Refresh();
         }
 
         /// <summary>
@@ -1233,7 +1233,7 @@ namespace Lines4PPC
         /// Shows the score as seven digits, padded on the left with zeros: 345 becomes 0000345,
         /// each digit image drawn 13 pixels to the right of the one before.
         /// </summary>
-        private void drawSchet(ref PictureBox pb, Char[] schet)
+        private void drawSchet(PictureBox pb, Char[] schet)
         {
             // получаем строку из символов
             var schetx = Convert.ToString(LinesProtect.ConvToInt(LinesProtect.decrypt(schet)));
@@ -1294,10 +1294,10 @@ namespace Lines4PPC
 		private void InitializeComponent()
 		{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
-            this.pictureBox1 = new System.Windows.Forms.PictureBox();
-            this.pictureBox2 = new System.Windows.Forms.PictureBox();
-            this.pictureBox3 = new System.Windows.Forms.PictureBox();
-            this.pictureBox4 = new System.Windows.Forms.PictureBox();
+            this.boxSchet = new System.Windows.Forms.PictureBox();
+            this.boxNext0 = new System.Windows.Forms.PictureBox();
+            this.boxNext1 = new System.Windows.Forms.PictureBox();
+            this.boxNext2 = new System.Windows.Forms.PictureBox();
             this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
             this.timer_anim = new System.Windows.Forms.Timer();
@@ -1310,29 +1310,29 @@ namespace Lines4PPC
             this.boxStepBack = new System.Windows.Forms.PictureBox();
             this.SuspendLayout();
             // 
-            // pictureBox1
+            // boxSchet
             // 
-            this.pictureBox1.Location = new System.Drawing.Point(137, 3);
-            this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new System.Drawing.Size(91, 23);
+            this.boxSchet.Location = new System.Drawing.Point(137, 3);
+            this.boxSchet.Name = "boxSchet";
+            this.boxSchet.Size = new System.Drawing.Size(91, 23);
             // 
-            // pictureBox2
+            // boxNext0
             // 
-            this.pictureBox2.Location = new System.Drawing.Point(12, 3);
-            this.pictureBox2.Name = "pictureBox2";
-            this.pictureBox2.Size = new System.Drawing.Size(24, 24);
+            this.boxNext0.Location = new System.Drawing.Point(12, 3);
+            this.boxNext0.Name = "boxNext0";
+            this.boxNext0.Size = new System.Drawing.Size(24, 24);
             // 
-            // pictureBox3
+            // boxNext1
             // 
-            this.pictureBox3.Location = new System.Drawing.Point(42, 3);
-            this.pictureBox3.Name = "pictureBox3";
-            this.pictureBox3.Size = new System.Drawing.Size(24, 24);
+            this.boxNext1.Location = new System.Drawing.Point(42, 3);
+            this.boxNext1.Name = "boxNext1";
+            this.boxNext1.Size = new System.Drawing.Size(24, 24);
             // 
-            // pictureBox4
+            // boxNext2
             // 
-            this.pictureBox4.Location = new System.Drawing.Point(72, 3);
-            this.pictureBox4.Name = "pictureBox4";
-            this.pictureBox4.Size = new System.Drawing.Size(24, 24);
+            this.boxNext2.Location = new System.Drawing.Point(72, 3);
+            this.boxNext2.Name = "boxNext2";
+            this.boxNext2.Size = new System.Drawing.Size(24, 24);
             // 
             // timer_anim
             // 
@@ -1414,10 +1414,10 @@ namespace Lines4PPC
             this.Controls.Add(this.boxLoad);
             this.Controls.Add(this.boxSave);
             this.Controls.Add(this.boxNew);
-            this.Controls.Add(this.pictureBox4);
-            this.Controls.Add(this.pictureBox3);
-            this.Controls.Add(this.pictureBox2);
-            this.Controls.Add(this.pictureBox1);
+            this.Controls.Add(this.boxNext2);
+            this.Controls.Add(this.boxNext1);
+            this.Controls.Add(this.boxNext0);
+            this.Controls.Add(this.boxSchet);
             this.Controls.Add(this.panel_Pole);
             this.Location = new System.Drawing.Point(0, 0);
             this.Name = "MainForm";
