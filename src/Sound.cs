@@ -27,9 +27,9 @@ namespace Lines4PPC
         {
             if (Enabled)
             {
-                // Flags value 5 is SND_ASYNC | SND_MEMORY: the pinned array holds the sound data
-                // itself and the call returns without waiting.
-                WCE_PlaySoundBytes(this.soundHandle.AddrOfPinnedObject(), IntPtr.Zero, 5);
+                // The pinned array holds the sound data itself, and the call returns without
+                // waiting.
+                WCE_PlaySoundBytes(this.soundHandle.AddrOfPinnedObject(), IntPtr.Zero, (int) (Flags.SND_ASYNC | Flags.SND_MEMORY));
             }
         }
 
