@@ -34,7 +34,7 @@ namespace Lines4PPC
 
         private Image[,] animations = new Image[7, 5];
 
-        // Размер шара
+        // Число цветов шаров
         public static Int32 diff = 7;
 
         // КПК версия
@@ -833,7 +833,7 @@ namespace Lines4PPC
                             // Destination
                             new Rectangle(0, 0, boxNext0.Width, boxNext0.Height),
                             // Source
-                            0, 0, 24, 24, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
+                            0, 0, 24, 24, GraphicsUnit.Pixel);
             }
 
             using (Graphics g = Graphics.FromImage(boxNext1.Image))
@@ -842,7 +842,7 @@ namespace Lines4PPC
                             // Destination
                             new Rectangle(0, 0, boxNext1.Width, boxNext1.Height),
                             // Source
-                            0, 0, 24, 24, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
+                            0, 0, 24, 24, GraphicsUnit.Pixel);
             }
 
             using (Graphics g = Graphics.FromImage(boxNext2.Image))
@@ -851,7 +851,7 @@ namespace Lines4PPC
                             // Destination
                             new Rectangle(0, 0, boxNext2.Width, boxNext2.Height),
                             // Source
-                            0, 0, 24, 24, GraphicsUnit.Pixel, new System.Drawing.Imaging.ImageAttributes());
+                            0, 0, 24, 24, GraphicsUnit.Pixel);
             }
 
             // Рисуем счет
