@@ -3,7 +3,6 @@ namespace Lines4PPC
     using System;
     using System.ComponentModel;
     using System.Drawing;
-    using System.Drawing.Imaging;
     using System.Windows.Forms;
 
     /// <summary>
@@ -24,19 +23,18 @@ namespace Lines4PPC
         public form_menu()
         {
             this.InitializeComponent();
-            System.Reflection.Assembly executingAssembly = System.Reflection.Assembly.GetExecutingAssembly();
             // The name must match the embedded file exactly. Otherwise the stream is null and
             // building the Bitmap fails.
-            this.menu_fon = new Bitmap(executingAssembly.GetManifestResourceStream("Lines4PPC.about.jpg"));
+            this.menu_fon = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("Lines4PPC.about.jpg"));
             // InitializeComponent maximizes the form, but screens wider than 640 pixels get a
             // normal window instead.
             if (Screen.PrimaryScreen.Bounds.Width > 640)
             {
-                base.WindowState = FormWindowState.Normal;
+                this.WindowState = FormWindowState.Normal;
             }
             // Sized once from the client area after the window state is set. Painting copies it to
             // the form at 0,0.
-            this.BackBuff = new Bitmap(base.ClientSize.Width, base.ClientSize.Height);
+            this.BackBuff = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
         }
 
         protected override void Dispose(bool disposing)
@@ -86,7 +84,7 @@ namespace Lines4PPC
             {
                 if (this.menu_selected == 0)
                 {
-                    base.DialogResult = DialogResult.OK;
+                    this.DialogResult = DialogResult.OK;
                 }
                 if (this.menu_selected == 1)
                 {
@@ -108,12 +106,12 @@ namespace Lines4PPC
                 }
                 if (this.menu_selected == 4)
                 {
-                    base.DialogResult = DialogResult.Cancel;
+                    this.DialogResult = DialogResult.Cancel;
                 }
             }
             // Setting DialogResult on a modal form closes it, so the form repaints only while it
             // stays open.
-            if ((base.DialogResult != DialogResult.OK) && (base.DialogResult != DialogResult.Cancel))
+            if ((this.DialogResult != DialogResult.OK) && (this.DialogResult != DialogResult.Cancel))
             {
                 this.Refresh();
             }
@@ -127,24 +125,24 @@ namespace Lines4PPC
         {
             // Layout is in 240x320 units, and a 480-pixel-wide screen doubles every coordinate.
             // For example, the settings band 90..120 becomes 180..240.
-            int num = 1;
+            int Zoom = 1;
             if (Screen.PrimaryScreen.Bounds.Width == 480)
             {
-                num = 2;
+                Zoom = 2;
             }
             // Each entry owns a 30-unit band between 60 and 210. Bounds are strict, so a tap
             // exactly on a boundary selects nothing.
-            if ((e.Y > (60 * num)) && (e.Y < (90 * num)))
+            if ((e.Y > (60 * Zoom)) && (e.Y < (90 * Zoom)))
             {
                 // This is checked before the assignment below. The first tap only selects an
                 // entry, and a second tap on the same entry activates it.
                 if (this.menu_selected == 0)
                 {
-                    base.DialogResult = DialogResult.OK;
+                    this.DialogResult = DialogResult.OK;
                 }
                 this.menu_selected = 0;
             }
-            if ((e.Y > (90 * num)) && (e.Y < (120 * num)))
+            if ((e.Y > (90 * Zoom)) && (e.Y < (120 * Zoom)))
             {
                 if (this.menu_selected == 1)
                 {
@@ -154,7 +152,7 @@ namespace Lines4PPC
                 }
                 this.menu_selected = 1;
             }
-            if ((e.Y > (120 * num)) && (e.Y < (150 * num)))
+            if ((e.Y > (120 * Zoom)) && (e.Y < (150 * Zoom)))
             {
                 if (this.menu_selected == 2)
                 {
@@ -164,7 +162,7 @@ namespace Lines4PPC
                 }
                 this.menu_selected = 2;
             }
-            if ((e.Y > (150 * num)) && (e.Y < (180 * num)))
+            if ((e.Y > (150 * Zoom)) && (e.Y < (180 * Zoom)))
             {
                 if (this.menu_selected == 3)
                 {
@@ -174,11 +172,11 @@ namespace Lines4PPC
                 }
                 this.menu_selected = 3;
             }
-            if ((e.Y > (180 * num)) && (e.Y < (210 * num)))
+            if ((e.Y > (180 * Zoom)) && (e.Y < (210 * Zoom)))
             {
                 if (this.menu_selected == 4)
                 {
-                    base.DialogResult = DialogResult.Cancel;
+                    this.DialogResult = DialogResult.Cancel;
                 }
                 this.menu_selected = 4;
             }
@@ -188,10 +186,10 @@ namespace Lines4PPC
         private void form_menu_Paint(object sender, PaintEventArgs e)
         {
             // Same scale factor as for taps, so the drawn rows line up with the hit bands.
-            int num = 1;
+            int Zoom = 1;
             if (Screen.PrimaryScreen.Bounds.Width == 480)
             {
-                num = 2;
+                Zoom = 2;
             }
             // Everything is drawn into BackBuff and copied in a single call. Together with the
             // empty OnPaintBackground, this avoids flicker.
@@ -203,8 +201,8 @@ namespace Lines4PPC
                 graphics.Clear(Color.Black);
                 // Only the top-left 240x320 region of the picture is used, stretched over the
                 // whole client area.
-                graphics.DrawImage(this.menu_fon, new Rectangle(0, 0, base.ClientSize.Width, base.ClientSize.Height), 0, 0, 240, 320, GraphicsUnit.Pixel);
-                graphics.DrawLine(Pens.Red, 0, base.ClientSize.Height - 50, base.ClientSize.Width, base.ClientSize.Height - 50);
+                graphics.DrawImage(this.menu_fon, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height), 0, 0, 240, 320, GraphicsUnit.Pixel);
+                graphics.DrawLine(Pens.Red, 0, this.ClientSize.Height - 50, this.ClientSize.Width, this.ClientSize.Height - 50);
                 // Each entry is drawn regular when unselected and bold underlined when selected.
                 // The selected version is shifted a few units left so the wider text stays roughly
                 // centred. Text appears only when GameLanguage is 1 (English) or 2 (Russian).
@@ -212,112 +210,112 @@ namespace Lines4PPC
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Game", font, Brushes.Blue, (float) (95 * num), (float) (60 * num));
+                        graphics.DrawString("Game", font, Brushes.Blue, 95 * Zoom, 60 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Игра", font, Brushes.Blue, (float) (95 * num), (float) (60 * num));
+                        graphics.DrawString("Игра", font, Brushes.Blue, 95 * Zoom, 60 * Zoom);
                     }
                 }
                 if (this.menu_selected == 0)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Game", font_selected, Brushes.Blue, (float) (93 * num), (float) (60 * num));
+                        graphics.DrawString("Game", font_selected, Brushes.Blue, 93 * Zoom, 60 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Игра", font_selected, Brushes.Blue, (float) (93 * num), (float) (60 * num));
+                        graphics.DrawString("Игра", font_selected, Brushes.Blue, 93 * Zoom, 60 * Zoom);
                     }
                 }
                 if (this.menu_selected != 1)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Options", font, Brushes.Blue, (float) (86 * num), (float) (90 * num));
+                        graphics.DrawString("Options", font, Brushes.Blue, 86 * Zoom, 90 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
                         // The Russian label is longer, so it starts further left: 70 units against
                         // 86 for the English one.
-                        graphics.DrawString("Настройки", font, Brushes.Blue, (float) (70 * num), (float) (90 * num));
+                        graphics.DrawString("Настройки", font, Brushes.Blue, 70 * Zoom, 90 * Zoom);
                     }
                 }
                 if (this.menu_selected == 1)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Options", font_selected, Brushes.Blue, (float) (82 * num), (float) (90 * num));
+                        graphics.DrawString("Options", font_selected, Brushes.Blue, 82 * Zoom, 90 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Настройки", font_selected, Brushes.Blue, (float) (66 * num), (float) (90 * num));
+                        graphics.DrawString("Настройки", font_selected, Brushes.Blue, 66 * Zoom, 90 * Zoom);
                     }
                 }
                 if (this.menu_selected != 2)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Records", font, Brushes.Blue, (float) (83 * num), (float) (120 * num));
+                        graphics.DrawString("Records", font, Brushes.Blue, 83 * Zoom, 120 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Рекорды", font, Brushes.Blue, (float) (77 * num), (float) (120 * num));
+                        graphics.DrawString("Рекорды", font, Brushes.Blue, 77 * Zoom, 120 * Zoom);
                     }
                 }
                 if (this.menu_selected == 2)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Records", font_selected, Brushes.Blue, (float) (80 * num), (float) (120 * num));
+                        graphics.DrawString("Records", font_selected, Brushes.Blue, 80 * Zoom, 120 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Рекорды", font_selected, Brushes.Blue, (float) (74 * num), (float) (120 * num));
+                        graphics.DrawString("Рекорды", font_selected, Brushes.Blue, 74 * Zoom, 120 * Zoom);
                     }
                 }
                 if (this.menu_selected != 3)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("About", font, Brushes.Blue, (float) (92 * num), (float) (150 * num));
+                        graphics.DrawString("About", font, Brushes.Blue, 92 * Zoom, 150 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("О программе", font, Brushes.Blue, (float) (57 * num), (float) (150 * num));
+                        graphics.DrawString("О программе", font, Brushes.Blue, 57 * Zoom, 150 * Zoom);
                     }
                 }
                 if (this.menu_selected == 3)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("About", font_selected, Brushes.Blue, (float) (89 * num), (float) (150 * num));
+                        graphics.DrawString("About", font_selected, Brushes.Blue, 89 * Zoom, 150 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("О программе", font_selected, Brushes.Blue, (float) (54 * num), (float) (150 * num));
+                        graphics.DrawString("О программе", font_selected, Brushes.Blue, 54 * Zoom, 150 * Zoom);
                     }
                 }
                 if (this.menu_selected != 4)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Exit", font, Brushes.Blue, (float) (101 * num), (float) (180 * num));
+                        graphics.DrawString("Exit", font, Brushes.Blue, 101 * Zoom, 180 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Выход", font, Brushes.Blue, (float) (88 * num), (float) (180 * num));
+                        graphics.DrawString("Выход", font, Brushes.Blue, 88 * Zoom, 180 * Zoom);
                     }
                 }
                 if (this.menu_selected == 4)
                 {
                     if (MainForm.GameLanguage == 1)
                     {
-                        graphics.DrawString("Exit", font_selected, Brushes.Blue, (float) (99 * num), (float) (180 * num));
+                        graphics.DrawString("Exit", font_selected, Brushes.Blue, 99 * Zoom, 180 * Zoom);
                     }
                     if (MainForm.GameLanguage == 2)
                     {
-                        graphics.DrawString("Выход", font_selected, Brushes.Blue, (float) (86 * num), (float) (180 * num));
+                        graphics.DrawString("Выход", font_selected, Brushes.Blue, 86 * Zoom, 180 * Zoom);
                     }
                 }
             }
@@ -347,15 +345,15 @@ namespace Lines4PPC
         private void InitializeComponent()
         {
             this.SuspendLayout();
-            base.AutoScaleDimensions = new SizeF(96f, 96f);
-            base.AutoScaleMode = AutoScaleMode.Dpi;
-            base.AutoScroll = true;
-            base.ClientSize = new Size(240, 320);
+            this.AutoScaleDimensions = new SizeF(96f, 96f);
+            this.AutoScaleMode = AutoScaleMode.Dpi;
+            this.AutoScroll = true;
+            this.ClientSize = new Size(240, 320);
             this.KeyPreview = true;
-            base.Location = new Point(0, 0);
+            this.Location = new Point(0, 0);
             this.Name = "form_menu";
             this.Text = "Меню";
-            base.WindowState = FormWindowState.Maximized;
+            this.WindowState = FormWindowState.Maximized;
             this.Load += new EventHandler(this.form_menu_Load);
             this.Paint += new PaintEventHandler(this.form_menu_Paint);
             this.MouseDown += new MouseEventHandler(this.form_menu_MouseDown);
