@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Drawing.Imaging;
 
 #endregion
 
@@ -15,11 +14,9 @@ namespace Lines4PPC
              public form_about()
                     {
                     InitializeComponent();
-                    Rectangle ResScreen;
-                    ResScreen = Screen.PrimaryScreen.Bounds;
                     // Screens wider than 640 get a normal window instead of a maximized one, so
                     // the 240x320 client size from the designer applies.
-                    if (ResScreen.Width>640)
+                    if (Screen.PrimaryScreen.Bounds.Width>640)
                     {
                        this.WindowState = System.Windows.Forms.FormWindowState.Normal;
                     }
@@ -41,12 +38,10 @@ namespace Lines4PPC
                 protected override void OnPaintBackground(PaintEventArgs e)
                    {
                     int Zoom = 1;
-                    Rectangle ResScreen;
-                    ResScreen = Screen.PrimaryScreen.Bounds;
                     // Zoom doubles every fixed offset only on a 480-wide screen; all other widths
                     // keep the 240x320 layout coordinates. For example, the "Pictures:" label
                     // moves from y=100 to y=200.
-                    if (ResScreen.Width==480) 
+                    if (Screen.PrimaryScreen.Bounds.Width==480) 
                     {
                         Zoom=2;
                     }
@@ -55,8 +50,7 @@ namespace Lines4PPC
                     Font font_title=new Font(FontFamily.GenericSansSerif,20,FontStyle.Regular);
                     Font font=new Font(FontFamily.GenericSansSerif,10,FontStyle.Regular);
                     Font font_version=new Font(FontFamily.GenericSansSerif,16,FontStyle.Regular);
-                    Assembly a = Assembly.GetExecutingAssembly();
-                    System.IO.Stream bmStream = a.GetManifestResourceStream("Lines4PPC.about.jpg");
+                    System.IO.Stream bmStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Lines4PPC.about.jpg");
                     Bitmap  bm  = new Bitmap(bmStream);
 
                     // The background resource is always read as a 240x320 pixel region and
@@ -109,10 +103,9 @@ namespace Lines4PPC
                
                 private void form_about_MouseDown(object sender, MouseEventArgs  e)
                       {
-                          int y = e.Y;
                           // The tappable band is the one below the line painted above, 50*Zoom
                           // from the bottom.
-                          if (y > this.ClientSize.Height - 50 * ((Screen.PrimaryScreen.Bounds.Width == 480) ? 2 : 1))
+                          if (e.Y > this.ClientSize.Height - 50 * ((Screen.PrimaryScreen.Bounds.Width == 480) ? 2 : 1))
                          {
                           // The site opens only on 240 or 480 wide screens; elsewhere a tap below
                           // the line just closes the dialog.

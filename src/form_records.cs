@@ -2,7 +2,6 @@ namespace Lines4PPC
 {
     using System;
     using System.Drawing;
-    using System.Drawing.Imaging;
     using System.Reflection;
     using System.Windows.Forms;
     using Microsoft.Win32;
@@ -50,31 +49,35 @@ namespace Lines4PPC
             {
                 Zoom = 2;
             }
-            Assembly a = Assembly.GetExecutingAssembly();
-            Bitmap bm = new Bitmap(a.GetManifestResourceStream("Lines4PPC.about.jpg"));
-            e.Graphics.DrawImage(bm, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height), 0, 0, 240, 320, GraphicsUnit.Pixel, new ImageAttributes());
+            Bitmap bm = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("Lines4PPC.about.jpg"));
+            e.Graphics.DrawImage(bm, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height), 0, 0, 240, 320, GraphicsUnit.Pixel);
             bm.Dispose();
 
             string[] types;
             SolidBrush sbrush = new SolidBrush(Color.Red);
+            Font font_title = new Font(FontFamily.GenericSansSerif, 20, FontStyle.Regular);
+            Font font = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Regular);
             if (MainForm.GameLanguage == 1)
             {
-                e.Graphics.DrawString("Records", new Font(FontFamily.GenericSansSerif, 20, FontStyle.Regular), sbrush, 0, 20 * Zoom);
+                e.Graphics.DrawString("Records", font_title, sbrush, 0, 20 * Zoom);
                 types = new string[] { "Lines", "Squares", "Blocks" };
             }
             else
             {
-                e.Graphics.DrawString("Рекорды", new Font(FontFamily.GenericSansSerif, 20, FontStyle.Regular), sbrush, 0, 20 * Zoom);
+                e.Graphics.DrawString("Рекорды", font_title, sbrush, 0, 20 * Zoom);
                 types = new string[] { "Линии", "Квадраты", "Блоки" };
             }
-            e.Graphics.DrawString(types[MainForm.GameType - 1], new Font(FontFamily.GenericSansSerif, 10, FontStyle.Regular), sbrush, 0, 55 * Zoom);
+            e.Graphics.DrawString(types[MainForm.GameType - 1], font, sbrush, 0, 55 * Zoom);
 
             sbrush.Color = Color.Blue;
             for (Int32 i = 0; i < 10; i++)
             {
-                e.Graphics.DrawString((i + 1).ToString() + ".", new Font(FontFamily.GenericSansSerif, 10, FontStyle.Regular), sbrush, 20 * Zoom, (80 + i * 18) * Zoom);
-                e.Graphics.DrawString(records[i].ToString(), new Font(FontFamily.GenericSansSerif, 10, FontStyle.Regular), sbrush, 80 * Zoom, (80 + i * 18) * Zoom);
+                e.Graphics.DrawString((i + 1).ToString() + ".", font, sbrush, 20 * Zoom, (80 + i * 18) * Zoom);
+                e.Graphics.DrawString(records[i].ToString(), font, sbrush, 80 * Zoom, (80 + i * 18) * Zoom);
             }
+            sbrush.Dispose();
+            font_title.Dispose();
+            font.Dispose();
         }
 
         private void form_records_MouseDown(object sender, MouseEventArgs e)

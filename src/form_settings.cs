@@ -17,7 +17,7 @@ namespace Lines4PPC
             // other forms.
             if (Screen.PrimaryScreen.Bounds.Width > 640)
             {
-                base.WindowState = FormWindowState.Normal;
+                this.WindowState = FormWindowState.Normal;
             }
             if (MainForm.GameLanguage == 1)
             {
