@@ -7,26 +7,21 @@ namespace Lines4PPC
     {
         public static char[] encrypt(char[] count)
         {
-            Byte[] xl = { (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0 };
             SymmetricAlgorithm csp = Rijndael.Create();
 
-            int keySize = 128;
-            csp.KeySize = keySize;
-            csp.Key = xl;
+            csp.KeySize = 128;
+            csp.Key = new Byte[16];
             csp.Mode = CipherMode.CBC;
             csp.IV = new Byte[csp.BlockSize >> 3];
             ICryptoTransform ct = csp.CreateEncryptor();
 
-            int nSize = count.Length;
-
-            Byte[] sourceArray = new Byte[nSize];
-            Byte[] outstr = new Byte[nSize];
+            Byte[] sourceArray = new Byte[count.Length];
             for (int i = 0; i < count.Length; i++)
             {
                 sourceArray[i] = (Byte)count[i];
             }
 
-            outstr = ct.TransformFinalBlock(sourceArray, 0, count.Length);
+            Byte[] outstr = ct.TransformFinalBlock(sourceArray, 0, count.Length);
 
             char[] arch = new char[outstr.Length];
 
@@ -39,26 +34,21 @@ namespace Lines4PPC
         }
         public static char[] decrypt(char[] count)
         {
-            Byte[] xl = { (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0, (Byte)0 };
             SymmetricAlgorithm csp = Rijndael.Create();
 
-            int keySize = 128;
-            csp.KeySize = keySize;
-            csp.Key = xl;
+            csp.KeySize = 128;
+            csp.Key = new Byte[16];
             csp.Mode = CipherMode.CBC;
             csp.IV = new Byte[csp.BlockSize >> 3];
             ICryptoTransform ct = csp.CreateDecryptor();
 
-            int nSize = count.Length;
-
-            Byte[] sourceArray = new Byte[nSize];
-            Byte[] outstr = new Byte[nSize];
+            Byte[] sourceArray = new Byte[count.Length];
 
             for (int i = 0; i < count.Length; i++)
             {
                 sourceArray[i] = (Byte)count[i];
             }
-            outstr = ct.TransformFinalBlock(sourceArray, 0, count.Length);
+            Byte[] outstr = ct.TransformFinalBlock(sourceArray, 0, count.Length);
 
             char[] arch = new char[outstr.Length];
 
@@ -71,15 +61,15 @@ namespace Lines4PPC
         }
         public static int ConvToInt(char[] a)
         {
-            string gbnm = "";
-            for (int i = 0; i < a.Length; i++) { gbnm = gbnm + a[i]; }
-            return Convert.ToInt32(gbnm);
+            string str = "";
+            for (int i = 0; i < a.Length; i++) { str = str + a[i]; }
+            return Convert.ToInt32(str);
         }
         public static string ConvToStr(char[] a)
         {
-            string gbnm = "";
-            for (int i = 0; i < a.Length; i++) { gbnm = gbnm + a[i]; }
-            return gbnm;
+            string str = "";
+            for (int i = 0; i < a.Length; i++) { str = str + a[i]; }
+            return str;
         }
         public static char[] ConvToArrChar(int a)
         {
